@@ -29,15 +29,16 @@ public class Compressor
 		byte[] toDecompress = System.Convert.FromBase64String(compressedString);
 		byte[] readFromStream = new byte[4096];			
 		Stream decompress = new InflaterInputStream(new MemoryStream(toDecompress));	
+		MemoryStream decompressed = new MemoryStream();
 		while (true)
 		{
-			// A read of 0 marks the end of the data; the bytes are decoded in blocks of at most
-			// 4096, so a multi-byte UTF-8 character split across two blocks is decoded wrongly.
+			// A read of 0 marks the end of the data; the bytes are gathered and decoded as one
+			// text, so a multi-byte UTF-8 character split across two reads stays whole.
 			int bytesRead = decompress.Read(readFromStream, 0, readFromStream.Length);
 			if (bytesRead > 0)
 			{						
 				totalCount += bytesRead;
-				outString += System.Text.Encoding.UTF8.GetString(readFromStream,0,bytesRead);
+				decompressed.Write(readFromStream,0,bytesRead);
 			}		
 			else
 			{
@@ -45,6 +46,7 @@ public class Compressor
 			}
 		}					
 		decompress.Close();
+		outString = System.Text.Encoding.UTF8.GetString(decompressed.ToArray());
 		return outString;
 	}
 }
