@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 public class ServiceTests
@@ -33,6 +34,9 @@ public class ServiceTests
 				try { first = Echo("first text"); }
 				catch (WebException) when (tries < 90) { Thread.Sleep(2000); }
 			}
+			// Concurrent requests each open the one log file.
+			ServicePointManager.DefaultConnectionLimit = 10;
+			Parallel.For(0, 10, i => Assert.Contains("<EchoResult>text " + i + "</EchoResult>", Compressor.DeCompress(Echo("text " + i))));
 			string second = Echo("second text");
 			Assert.Contains("<EchoResponse xmlns=\"http://tempuri.org/\"><EchoResult>first text</EchoResult></EchoResponse>", Compressor.DeCompress(first));
 			Assert.Contains("<EchoResponse xmlns=\"http://tempuri.org/\"><EchoResult>second text</EchoResult></EchoResponse>", Compressor.DeCompress(second));

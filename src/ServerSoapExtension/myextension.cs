@@ -12,6 +12,9 @@ namespace ServerSoapExtension
     {
         Stream networkStream;
         Stream newStream;
+        // Concurrent requests share the one log file: each writes it whole under this lock, as a
+        // second open while another request holds it fails.
+        static readonly object logLock = new object();
         
         public override object GetInitializer (LogicalMethodInfo ByValmethodInfo, 
  			SoapExtensionAttribute attribute)
@@ -59,12 +62,15 @@ namespace ServerSoapExtension
         {
             // Rewinds to the start of the serialized response before it is read for the log.
             newStream.Position = 0;
-            FileStream fs = new FileStream(@"c:\temp\server_soap.txt", FileMode.Append, FileAccess.Write);
-            StreamWriter w = new StreamWriter(fs);
-            w.WriteLine("-----Response at " + DateTime.Now.ToString());
-            w.Flush();
-            Comp(newStream, fs);
-            w.Close();
+            lock (logLock)
+            {
+                FileStream fs = new FileStream(@"c:\temp\server_soap.txt", FileMode.Append, FileAccess.Write);
+                StreamWriter w = new StreamWriter(fs);
+                w.WriteLine("-----Response at " + DateTime.Now.ToString());
+                w.Flush();
+                Comp(newStream, fs);
+                w.Close();
+            }
             // Comp read newStream to the end for the log, so it must be rewound again before the
             // copy sent to the caller.
             newStream.Position = 0;
@@ -77,13 +83,16 @@ namespace ServerSoapExtension
             Copy(networkStream, newStream);
             // FileMode.Create truncates the log on every request, so the file holds only the
             // latest request and its response, which is appended after it.
-            FileStream fs = new FileStream(@"c:\temp\server_soap.txt", FileMode.Create, FileAccess.Write);
-            StreamWriter w = new StreamWriter(fs);
-            w.WriteLine("----- Request at " + DateTime.Now.ToString());
-            w.Flush();
-            newStream.Position = 0;
-            Copy(newStream, fs);
-            w.Close();
+            lock (logLock)
+            {
+                FileStream fs = new FileStream(@"c:\temp\server_soap.txt", FileMode.Create, FileAccess.Write);
+                StreamWriter w = new StreamWriter(fs);
+                w.WriteLine("----- Request at " + DateTime.Now.ToString());
+                w.Flush();
+                newStream.Position = 0;
+                Copy(newStream, fs);
+                w.Close();
+            }
             // Rewinds so deserialization reads the request from its first byte.
             newStream.Position = 0;
         }
